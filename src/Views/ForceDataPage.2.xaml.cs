@@ -1,0 +1,38 @@
+using System;
+
+using Microsoft.Maui.Controls;
+
+namespace JalmeRio.Views;
+
+public partial class ForceDataPage : global::Microsoft.Maui.Controls.ContentPage, global::System.IDisposable
+
+{
+
+    object LoadDataTemplate()
+
+    {
+
+        var __element = new global::Microsoft.Maui.Controls.Label()
+
+        {
+
+            Text = ("\uE5D2")
+
+        };
+
+        // Page resources take precedence over application resources; if neither has the key, the
+        // label keeps its default style.
+        if (Resources.TryGetValue("navMenuLabelActive", out var style) || (Application.Current != null && Application.Current.Resources.TryGetValue("navMenuLabelActive", out style)))
+
+        {
+
+            // The cast throws if that key holds something other than a Style.
+            __element.Style = (Style)style;
+
+        }
+
+        return __element;
+
+    }
+
+}
