@@ -1,4 +1,4 @@
-using Serilog;
+using CommunityToolkit.Maui.Converters;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Controls.Shapes;
 using Microsoft.Maui.Converters;
@@ -15,11 +15,6 @@ namespace JalmeRio
 		public static IServiceProvider? Services
 		{
 			get; set;
-		}
-
-		public App()
-		{
-			InitializeComponent();
 		}
 
 		/// <summary>
@@ -124,7 +119,8 @@ namespace JalmeRio
 			resources.Add("ContentWidth", 482d);
 			resources.Add("ContentHeight", 580d);
 			resources.Add("ChartWidth", 1004d);
-			resources.Add("NavTitleHeight", navTitleHeight);
+			resources.Add("NavTitleHeight", new GridLength(navTitleHeight));
+			resources.Add("InvertedBoolConverter", new InvertedBoolConverter());
 
 			resources.Add(new Style(typeof(ContentPage))
 			{
@@ -462,6 +458,12 @@ namespace JalmeRio
 					Set(VisualElement.WidthRequestProperty, 50d),
 					SetDynamic(SfButton.TextColorProperty, "LightBackground")
 				}
+			});
+
+			resources.Add("navTextLabel", new Style(typeof(Label))
+			{
+				BasedOn = textButtonLabel,
+				Setters = { Set(Label.FontSizeProperty, 14d) }
 			});
 
 			resources.Add("navMenuLabel", new Style(typeof(Label))

@@ -17,6 +17,8 @@ namespace JalmeRio
             { "Ediron", new[] { "TT" } }
         };
 
+        public static IReadOnlyDictionary<string, string[]> DeviceModels => _models;
+
         public static event Action? WindowSizeChanged;
         public static event Action? ThemeChanged;
         public static event Action? LanguageChanged;
@@ -255,7 +257,7 @@ namespace JalmeRio
                 Application.Current.Resources["ChartWidth"] = displayWidth;
                 // These resource keys are read by name elsewhere, so renaming one breaks the
                 // layouts that look it up.
-                Application.Current.Resources["NavTitleHeight"] = 40;
+                Application.Current.Resources["NavTitleHeight"] = new GridLength(40);
             }
         }
 

@@ -8,16 +8,6 @@ namespace JalmeRio.Views;
 
 public partial class AboutPage : ContentPage, IDisposable
 {
-    public AboutPage (AboutViewModel vm)
-    {
-        InitializeComponent ();
-
-        // Bindings made here resolve once BindingContext is set below, so this may run first.
-        SetupNavBarMenuButtons ();
-
-        BindingContext = vm;
-    }
-
     #region Setup
 
     #region View Menu Buttons

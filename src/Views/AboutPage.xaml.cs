@@ -18,6 +18,9 @@ public partial class AboutPage : ContentPage, IDisposable
     {
         InitializeComponent();
 
+        // Bindings made here resolve once BindingContext is set below, so this may run first.
+        SetupNavBarMenuButtons();
+
         _abViewModel = aboutViewModel;
         BindingContext = _abViewModel;
     }
@@ -44,7 +47,6 @@ public partial class AboutPage : ContentPage, IDisposable
             if (!_abViewModel.IsLandscape)
             {
                 _abViewModel.ToggleNavBar();
-                _abViewModel.ToggleNavBarCommand.Execute(null);
             }
             
             AppVersion.Text = _abViewModel.VersionInfo;

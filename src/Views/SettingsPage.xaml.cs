@@ -50,7 +50,6 @@ public partial class SettingsPage : ContentPage
             if (!_stViewModel.IsLandscape)
             {
                 _stViewModel.ToggleNavBar();
-                _stViewModel.ToggleNavBarCommand.Execute(null);
             }
             LanguageCombo.ItemsSource = _stViewModel.LanguageList;
 

@@ -1,0 +1,34 @@
+using JalmeRio.Host;
+
+namespace JalmeRio.Tests;
+
+/// <summary>The app started once on the host platform, in a data folder of its own.</summary>
+public sealed class AppFixture
+{
+	public string DataFolder { get; } = Path.Combine(Path.GetTempPath(), $"jalmerio-tests-{Guid.NewGuid():N}");
+
+	public AppFixture() => HostPlatform.Start(DataFolder);
+
+	public Page Page => HostPlatform.CurrentPage!;
+
+	/// <summary>Lets queued and delayed UI work run.</summary>
+	public void Settle(int milliseconds = 300, Func<bool>? done = null) =>
+		HostPlatform.Dispatcher.RunFor(TimeSpan.FromMilliseconds(milliseconds), done);
+
+	public void Tap(string name)
+	{
+		TextScreen.Tap(TextScreen.Find(Page, name));
+		Settle();
+	}
+
+	public void GoTo(string navButton)
+	{
+		if (Page.GetType().Name != navButton.Replace("Button", "Page"))
+			Tap(navButton);
+	}
+}
+
+[CollectionDefinition("app")]
+public class AppCollection : ICollectionFixture<AppFixture>
+{
+}

@@ -1,0 +1,137 @@
+using System.IO.Compression;
+using JalmeRio.Host;
+using JalmeRio.Models;
+using JalmeRio.Themes;
+using JalmeRio.ViewControls;
+using JalmeRio.ViewModels;
+using JalmeRio.Views;
+
+namespace JalmeRio.Tests;
+
+[Collection("app")]
+public class StartAndAboutTests(AppFixture app)
+{
+	[Fact]
+	public void StartWritesDefaultsAndShowsFirstPageInLightEnglish()
+	{
+		Assert.Equal("Garmetor", Preferences.Get("Brand", ""));
+		Assert.True(Preferences.ContainsKey("IsUSBConnection"));
+		Assert.Contains(Application.Current!.Resources.MergedDictionaries, d => d is LightTheme);
+		Assert.Contains("Settings", TextScreen.Render(app.Page));
+	}
+
+	[Fact]
+	public void NavBarTakesUsToAboutAndShowsVersionAndCopyright()
+	{
+		app.GoTo("SettingsButton");
+		app.Tap("AboutButton");
+
+		Assert.IsType<AboutPage>(app.Page);
+		var text = TextScreen.Render(app.Page);
+		Assert.Contains($"Version {AppInfo.Current.VersionString}", text);
+		Assert.Contains($"© {DateTime.Now.Year}", text);
+	}
+
+	[Fact]
+	public void ToggleButtonHidesAndShowsTheNavBar()
+	{
+		app.GoTo("AboutButton");
+		app.Tap("ToggleNavBarCommand");
+		Assert.DoesNotContain("SettingsButton", TextScreen.Render(app.Page));
+		Assert.Equal(0, ((BaseViewModel)app.Page.BindingContext).NavBarWidth.Value);
+
+		app.Tap("ToggleNavBarCommand");
+		Assert.Contains("SettingsButton", TextScreen.Render(app.Page));
+	}
+
+	[Fact]
+	public void LinkOpensItsAddress()
+	{
+		app.GoTo("AboutButton");
+		app.Tap("Privacy policy");
+
+		Assert.Contains(new Uri("https://product.example/privacy-policy-en/"), HostPlatform.Launcher.Opened);
+	}
+
+	[Fact]
+	public void ZipButtonSavesTheLogFilesAndSaysWhere()
+	{
+		app.GoTo("AboutButton");
+		app.Tap("ZipAndSaveLogsCommand");
+
+		var zipPath = Directory.GetFiles(Path.Combine(app.DataFolder, "Saved"), "*.zip").Single();
+		using (var zip = ZipFile.OpenRead(zipPath))
+			Assert.Contains(zip.Entries, e => e.Name.StartsWith("log-") && e.Length > 0);
+		Assert.Contains(zipPath, TextScreen.Render(app.Page));
+	}
+
+	[Theory]
+	[InlineData("Ediron", "DFS", "Ediron", "TT")]
+	[InlineData("Unknown", "TT", "Garmetor", "DFS")]
+	public void StartCorrectsASavedModelThatDoesNotFitItsBrand(string brand, string model, string expectedBrand, string expectedModel)
+	{
+		var running = Application.Current;
+		Preferences.Set("Brand", brand);
+		Preferences.Set("Model", model);
+		try
+		{
+			_ = new App();
+			Assert.Equal(expectedBrand, Preferences.Get("Brand", ""));
+			Assert.Equal(expectedModel, Preferences.Get("Model", ""));
+		}
+		finally
+		{
+			Application.Current = running;
+			Preferences.Set("Brand", "Garmetor");
+			Preferences.Set("Model", "DFS");
+		}
+	}
+
+	[Fact]
+	public void WindowSizeGivesTheLayoutSizesOfTheWorkedExample()
+	{
+		((IWindow)HostPlatform.Window).FrameChanged(new Rect(0, 0, 1110, 810));
+		var resources = Application.Current!.Resources;
+
+		Assert.Equal(1054.5, (double)resources["PageWidth"]);
+		Assert.Equal(670d, (double)resources["PageHeight"]);
+		Assert.Equal(650d, (double)resources["ContentHeight"]);
+		Assert.Equal(507d, (double)resources["ContentWidth"]);
+		Assert.Equal(1054.5, DisplayInfoModel.DisplayInfo["ChartWidth"]);
+	}
+
+	[Fact]
+	public void AnUnknownThemeFallsBackToLight()
+	{
+		Preferences.Set("Theme", "Purple");
+		try
+		{
+			App.SetTheme();
+			Assert.IsType<LightTheme>(Application.Current!.Resources.MergedDictionaries.Single());
+		}
+		finally
+		{
+			Preferences.Set("Theme", "Light");
+			App.SetTheme();
+		}
+	}
+
+	[Fact]
+	public void ToastsShowOneAfterAnotherInTheirOrder()
+	{
+		var toast = new ToastView();
+		var shown = new List<string>();
+		toast.PropertyChanged += (s, e) =>
+		{
+			if (e.PropertyName == nameof(VisualElement.IsVisible) && toast.IsVisible)
+				shown.Add(((Label)((Border)toast.Content).Content).Text);
+		};
+
+		toast.EnqueueToast("first", 100, 50);
+		toast.EnqueueToast("second", 100, 0);
+		app.Settle(1000, () => shown.Count == 2 && !toast.IsVisible);
+
+		Assert.Equal(["first", "second"], shown);
+		Assert.False(toast.IsVisible);
+	}
+}
