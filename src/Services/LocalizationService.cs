@@ -20,6 +20,6 @@ public class LocalizationService : INotifyPropertyChanged
 	{
 		AppResources.Culture = culture;
 		CultureInfo.CurrentUICulture = culture;
-		PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("Item[]"));
+		PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(null));
 	}
 }

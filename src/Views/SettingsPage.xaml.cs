@@ -16,6 +16,11 @@ public partial class SettingsPage : ContentPage
 	{
         InitializeComponent();
 
+        // The language combo's selected value is read from each item's Code and its text from
+        // Name, so the items bound to it need both properties.
+        LanguageCombo.SelectedValuePath = "Code";
+        LanguageCombo.DisplayMemberPath = "Name";
+
 		_stViewModel = settingsViewModel;
         BindingContext = _stViewModel;
     }
