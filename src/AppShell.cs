@@ -12,6 +12,7 @@ public class AppShell : Shell
 	public AppShell()
 	{
 		FlyoutBehavior = FlyoutBehavior.Disabled;
+		Add<ConnectionPage>(NavigationTargets.ConnectionPage);
 		Add<SettingsPage>(NavigationTargets.SettingsPage);
 		Add<AboutPage>(NavigationTargets.AboutPage);
 	}

@@ -1,3 +1,6 @@
+using JalmeRio.Interfaces;
+using JalmeRio.Services;
+using JalmeRio.Services.Connections;
 using JalmeRio.ViewModels;
 using JalmeRio.Views;
 using Serilog;
@@ -18,7 +21,14 @@ public static class MauiProgram
 			.CreateLogger();
 		builder.Logging.AddSerilog(dispose: true);
 
+		builder.Services.AddSingleton(_ => IBluetoothLe.Platform!);
+		builder.Services.AddSingleton<ConnectionService>();
+		builder.Services.AddSingleton<IConnectionStateService>(services => services.GetRequiredService<ConnectionService>());
+		builder.Services.AddSingleton<IUiService, UiService>();
+
 		// Pages and view models live once each, so a page keeps its state between visits.
+		builder.Services.AddSingleton<ConnectionPage>();
+		builder.Services.AddSingleton<ConnectionViewModel>();
 		builder.Services.AddSingleton<AboutPage>();
 		builder.Services.AddSingleton<AboutViewModel>();
 		builder.Services.AddSingleton<SettingsPage>();

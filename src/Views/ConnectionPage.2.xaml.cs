@@ -1,11 +1,8 @@
-using CommunityToolkit.Maui;
 using CommunityToolkit.Maui.Core;
-using CommunityToolkit.Maui.Core.Extensions;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Shapes;
 using Microsoft.Maui.Controls.Xaml;
 using JalmeRio.Enums;
-using JalmeRio.ImportExport.Services;
 using JalmeRio.Services;
 using JalmeRio.ViewControls;
 using JalmeRio.ViewModels;
@@ -24,30 +21,6 @@ public partial class ConnectionPage : ContentPage, IDisposable
     ~ConnectionPage()
     {
 
-    }
-    #endregion
-
-    #region constructor
-    public ConnectionPage(ConnectionViewModel dataCenterOverviewViewModel, DeviceConnectionPopup deviceSearchPopup)
-    {
-        // InitializeComponent already adds a StatusBarBehavior with the default style, and the
-        // constructor then adds a second one with LightContent.
-        InitializeComponent();
-        // The bindings above use view model property paths and resolve once this context is set.
-        BindingContext = dataCenterOverviewViewModel;
-        // This runs after InitializeComponent, which set NotAnimated, so ModalNotAnimated is the
-        // mode that stays in effect.
-        Shell.SetPresentationMode(this, PresentationMode.ModalNotAnimated);
-
-        _connectionPopup = deviceSearchPopup;
-
-        // workaround for full size status bar, after shell popup page appears (with transparent param for open uri = true)
-        // this is necessary to reset the status bar
-        this.Behaviors.Add(new CommunityToolkit.Maui.Behaviors.StatusBarBehavior
-        {
-            StatusBarColor = Colors.Transparent,
-            StatusBarStyle = StatusBarStyle.LightContent
-        });
     }
     #endregion
 

@@ -91,7 +91,6 @@ namespace JalmeRio.Views
                 {
                     DcViewModelContentAction(8, null);
                     _dcViewModel.ToggleNavBar();
-                    _dcViewModel.ToggleNavBarCommand.Execute(null);
                 }
 
                 _dcViewModel.RefreshContent();

@@ -1,6 +1,7 @@
 using Microsoft.Maui.Storage;
 using JalmeRio.Resources.Strings;
 using Syncfusion.Maui.Inputs;
+using JalmeRio.Interfaces;
 using JalmeRio.Services;
 using JalmeRio.ViewModels;
 using Syncfusion.Maui.Buttons;
@@ -12,7 +13,7 @@ public partial class SettingsPage : ContentPage
 
     private readonly SettingsViewModel _stViewModel;
 
-    public SettingsPage(SettingsViewModel settingsViewModel)
+    public SettingsPage(SettingsViewModel settingsViewModel, IConnectionStateService connectionState, IUiService ui)
 	{
         InitializeComponent();
 
@@ -22,6 +23,8 @@ public partial class SettingsPage : ContentPage
         LanguageCombo.DisplayMemberPath = "Name";
 
 		_stViewModel = settingsViewModel;
+        _connectionState = connectionState;
+        _ui = ui;
         BindingContext = _stViewModel;
     }
 
@@ -32,6 +35,9 @@ public partial class SettingsPage : ContentPage
         // Subscribed here and removed on disappearing, so a hidden page gets no updates and repeat
         // visits do not add the handler twice.
         _stViewModel.ContentAction += StViewModelContentAction;
+        // The handler is added on every appearance and removed in OnDisappearing, so the page
+        // never holds more than one subscription.
+        _connectionState.ConnectionStateChanged += OnConnectionStateChanged;
 
         Dispatcher.DispatchDelayed(TimeSpan.FromMilliseconds(50), async () =>
         {
@@ -44,6 +50,7 @@ public partial class SettingsPage : ContentPage
         base.OnDisappearing();
 
         _stViewModel.ContentAction -= StViewModelContentAction;
+        _connectionState.ConnectionStateChanged -= OnConnectionStateChanged;
     }
 
     protected override void OnNavigatedTo(NavigatedToEventArgs args)

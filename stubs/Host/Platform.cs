@@ -6,7 +6,10 @@ using System.Globalization;
 using System.Reflection;
 using System.Text.Json;
 using Microsoft.Extensions.DependencyInjection;
+using JalmeRio.Gauge;
+using JalmeRio.Services.Connections;
 using Microsoft.Maui.ApplicationModel.DataTransfer;
+using Microsoft.Maui.Controls.Internals;
 using Microsoft.Maui.Handlers;
 
 namespace JalmeRio.Host;
@@ -14,7 +17,9 @@ namespace JalmeRio.Host;
 public sealed class HostDispatcher : IDispatcher, IDispatcherProvider
 {
 	private readonly BlockingCollection<Action> _queue = new();
+	private readonly PriorityQueue<Action, (DateTime Time, long Order)> _delayed = new();
 	private readonly Thread _thread = Thread.CurrentThread;
+	private long _sequence;
 
 	public bool IsDispatchRequired => Thread.CurrentThread != _thread;
 
@@ -24,9 +29,11 @@ public sealed class HostDispatcher : IDispatcher, IDispatcherProvider
 		return true;
 	}
 
+	/// <summary>Delayed work runs in the order of its due time, and work due together in the order it came.</summary>
 	public bool DispatchDelayed(TimeSpan delay, Action action)
 	{
-		_ = Task.Delay(delay).ContinueWith(_ => _queue.Add(action));
+		lock (_delayed)
+			_delayed.Enqueue(action, (DateTime.UtcNow + delay, _sequence++));
 		return true;
 	}
 
@@ -40,11 +47,14 @@ public sealed class HostDispatcher : IDispatcher, IDispatcherProvider
 		var end = DateTime.UtcNow + time;
 		while (done?.Invoke() != true && DateTime.UtcNow < end)
 		{
-			if (_queue.TryTake(out var action, 10))
-			{
-				try { action(); }
-				catch (Exception ex) { Console.WriteLine($"[host] unhandled: {ex}"); }
-			}
+			Action? action = null;
+			lock (_delayed)
+				if (_delayed.TryPeek(out _, out var due) && due.Time <= DateTime.UtcNow)
+					action = _delayed.Dequeue();
+			if (action == null && !_queue.TryTake(out action, 5))
+				continue;
+			try { action(); }
+			catch (Exception ex) { Console.WriteLine($"[host] unhandled: {ex}"); }
 		}
 	}
 
@@ -184,6 +194,33 @@ sealed class HostAppInfo : IAppInfo
 	public void ShowSettingsUI() { }
 }
 
+/// <summary>
+/// The app's services as the platform hands them to the window: with the alert dialog that MAUI
+/// asks the platform for (it prints the alert and answers with its cancel button).
+/// </summary>
+sealed class HostServices(IServiceProvider services) : IKeyedServiceProvider
+{
+	public List<string> Alerts { get; } = new();
+
+	public object? GetService(Type serviceType) => services.GetService(serviceType);
+
+	public object? GetKeyedService(Type serviceType, object? serviceKey) =>
+		(serviceKey as string == "Microsoft.Maui.Controls.DisplayAlert"
+			? new Func<Page, AlertArguments, Task<bool>>(ShowAlert)
+			: (services as IKeyedServiceProvider)?.GetKeyedService(serviceType, serviceKey));
+
+	public object GetRequiredKeyedService(Type serviceType, object? serviceKey) =>
+		GetKeyedService(serviceType, serviceKey) ?? throw new InvalidOperationException($"No service {serviceType} for {serviceKey}");
+
+	private Task<bool> ShowAlert(Page page, AlertArguments alert)
+	{
+		var text = $"{alert.Title}: {alert.Message} [{alert.Cancel}]";
+		Alerts.Add(text);
+		Console.WriteLine($"[alert] {text}");
+		return Task.FromResult(false);
+	}
+}
+
 sealed class HostWindowHandler : WindowHandler
 {
 	protected override object CreatePlatformElement() => new object();
@@ -193,8 +230,12 @@ sealed class HostWindowHandler : WindowHandler
 public static class HostPlatform
 {
 	public static HostDispatcher Dispatcher { get; private set; } = null!;
+	public static SynchronizationContext Context { get; private set; } = null!;
 	public static Window Window { get; private set; } = null!;
 	public static HostLauncher Launcher { get; } = new();
+	public static SimulatedBluetoothLe Bluetooth { get; } = new();
+	public static List<string> Alerts => _services.Alerts;
+	private static HostServices _services = null!;
 
 	/// <summary>Sets up the platform's services with their files under dataFolder.</summary>
 	public static void Init(string dataFolder)
@@ -202,7 +243,8 @@ public static class HostPlatform
 		Directory.CreateDirectory(dataFolder);
 		Dispatcher = new HostDispatcher();
 		DispatcherProvider.SetCurrent(Dispatcher);
-		SynchronizationContext.SetSynchronizationContext(new HostSynchronizationContext(Dispatcher));
+		Context = new HostSynchronizationContext(Dispatcher);
+		SynchronizationContext.SetSynchronizationContext(Context);
 
 		SetInternal(typeof(Preferences), "SetDefault", new FilePreferences(Path.Combine(dataFolder, "preferences.json")));
 		SetInternal(typeof(DeviceDisplay), "SetCurrent", new HostDisplay());
@@ -211,6 +253,7 @@ public static class HostPlatform
 		SetInternal(typeof(Microsoft.Maui.ApplicationModel.Launcher), "SetDefault", Launcher);
 		SetInternal(typeof(FileSystem), "SetCurrent", new HostFileSystem(dataFolder));
 		SetInternal(typeof(AppInfo), "SetCurrent", new HostAppInfo());
+		IBluetoothLe.Platform = Bluetooth;
 	}
 
 	/// <summary>Builds the app, opens its window and shows the first page.</summary>
@@ -218,12 +261,16 @@ public static class HostPlatform
 	{
 		Init(dataFolder);
 		var mauiApp = MauiProgram.CreateMauiApp();
-		var context = new MauiContext(mauiApp.Services);
+		_services = new HostServices(mauiApp.Services);
+		var context = new MauiContext(_services);
 		var app = mauiApp.Services.GetRequiredService<IApplication>();
 		Window = (Window)app.CreateWindow(new ActivationState(context));
 		var handler = new HostWindowHandler();
 		handler.SetMauiContext(context);
 		Window.Handler = handler;
+		// What a platform's page handler does: the window's alert manager asks for its dialogs.
+		var alerts = typeof(Window).GetProperty("AlertManager", BindingFlags.Instance | BindingFlags.NonPublic)!.GetValue(Window)!;
+		alerts.GetType().GetMethod("Subscribe")!.Invoke(alerts, null);
 		((IWindow)Window).Created();
 		((IWindow)Window).Activated();
 		((IWindow)Window).FrameChanged(new Rect(0, 0, Window.Width, Window.Height));
@@ -246,7 +293,9 @@ public static class HostPlatform
 	private static void CreateCurrentPage(Shell shell)
 	{
 		if (shell.CurrentItem?.CurrentItem?.CurrentItem is IShellContentController content)
-			content.GetOrCreateContent();
+			// A page on the platform's screen is "platform enabled": its alerts go out from then on.
+			typeof(VisualElement).GetProperty("IsPlatformEnabled", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)!
+				.SetValue(content.GetOrCreateContent(), true);
 	}
 
 	private static void SetInternal(Type type, string method, object implementation) =>

@@ -8,6 +8,8 @@ using Syncfusion.Maui.Buttons;
 using Syncfusion.Maui.Core;
 using Syncfusion.Maui.Inputs;
 using Syncfusion.Maui.Inputs.DropDownControls;
+using Syncfusion.Maui.ListView;
+using Syncfusion.Maui.TabView;
 
 namespace JalmeRio.Host;
 
@@ -26,6 +28,9 @@ public static class TextScreen
 				if (field.GetValue(element) is Element child && !names.ContainsKey(child))
 					names[child] = field.Name;
 			list.Add((element, names.GetValueOrDefault(element) ?? element.StyleId ?? CommandName(element)));
+			// What the platform does for an element it puts on the screen.
+			if (element is VisualElement visual && !(bool)IsLoadedFired.GetValue(visual)!)
+				SendLoaded.Invoke(visual, null);
 			IEnumerable<Element> children = element is ButtonBase button
 				? button.ContentView is { } view ? [view] : []
 				: ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>();
@@ -35,6 +40,9 @@ public static class TextScreen
 		Walk(root);
 		return list;
 	}
+
+	private static readonly PropertyInfo IsLoadedFired = typeof(VisualElement).GetProperty("IsLoadedFired", BindingFlags.Instance | BindingFlags.NonPublic)!;
+	private static readonly MethodInfo SendLoaded = typeof(VisualElement).GetMethod("SendLoaded", BindingFlags.Instance | BindingFlags.NonPublic, Type.EmptyTypes)!;
 
 	public static string Render(Page page)
 	{
@@ -49,6 +57,9 @@ public static class TextScreen
 			}
 			var line = element switch
 			{
+				SfRadioButton radio => $"({(radio.IsChecked ? "*" : " ")}) {name} {radio.Text}",
+				SfListView list => $"{name}: {string.Join(" | ", (list.ItemsSource ?? Array.Empty<object>()).Cast<object>().Select((item, i) => $"{i}{(Equals(item, list.SelectedItem) ? "*" : "")} {item}"))}",
+				SfTabItem tab => $"<tab {tab.Header}{(tab.Content?.Parent != null ? " *" : "")}>",
 				ToggleButton toggle => $"[{(toggle.IsChecked == true ? "x" : " ")}] {name} {toggle.Text}",
 				SfButton button => $"[{name}: {ButtonText(button)}]{(button.IsEnabled ? "" : " (disabled)")}",
 				SfSwitch sw => $"{name}: ({(sw.IsOn == true ? "on" : "off")})",
@@ -137,6 +148,12 @@ public static class TextScreen
 		{
 			case SfButton button:
 				button.SendClicked();
+				break;
+			case SfRadioButton radio:
+				radio.Check();
+				break;
+			case SfTabItem tab:
+				tab.Select();
 				break;
 			case ToggleButton toggle:
 				toggle.Toggle();

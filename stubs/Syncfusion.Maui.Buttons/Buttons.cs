@@ -98,6 +98,42 @@ public class SfCheckBox : ToggleButton
 	public Color TickColor { get => (Color)GetValue(TickColorProperty); set => SetValue(TickColorProperty, value); }
 }
 
+public class SfRadioButton : ButtonBase
+{
+	public static readonly BindableProperty IsCheckedProperty = BindableProperty.Create(nameof(IsChecked), typeof(bool), typeof(SfRadioButton), false, BindingMode.TwoWay,
+		propertyChanged: (b, o, n) => ((SfRadioButton)b).OnCheckedChanged((bool)n));
+	public static readonly BindableProperty GroupNameProperty = BindableProperty.Create(nameof(GroupName), typeof(string), typeof(SfRadioButton));
+
+	public bool IsChecked { get => (bool)GetValue(IsCheckedProperty); set => SetValue(IsCheckedProperty, value); }
+	public string GroupName { get => (string)GetValue(GroupNameProperty); set => SetValue(GroupNameProperty, value); }
+
+	public event EventHandler<StateChangedEventArgs>? StateChanged;
+
+	/// <summary>What a tap does: checks this button, unless it is disabled.</summary>
+	public void Check()
+	{
+		if (IsEnabled)
+			IsChecked = true;
+	}
+
+	/// <summary>Checking a button unchecks the others of its group on the same page.</summary>
+	void OnCheckedChanged(bool value)
+	{
+		StateChanged?.Invoke(this, new StateChangedEventArgs { IsChecked = value });
+		if (!value || string.IsNullOrEmpty(GroupName))
+			return;
+		Element root = this;
+		while (root.Parent != null)
+			root = root.Parent;
+		foreach (var other in Descendants(root).OfType<SfRadioButton>())
+			if (other != this && other.GroupName == GroupName)
+				other.IsChecked = false;
+	}
+
+	static IEnumerable<Element> Descendants(Element element) =>
+		((IVisualTreeElement)element).GetVisualChildren().OfType<Element>().SelectMany(c => Descendants(c).Prepend(c));
+}
+
 public class SwitchStateChangedEventArgs : EventArgs
 {
 	public bool? NewValue { get; init; }

@@ -11,12 +11,16 @@ public sealed class AppFixture
 
 	public Page Page => HostPlatform.CurrentPage!;
 
-	/// <summary>Lets queued and delayed UI work run.</summary>
-	public void Settle(int milliseconds = 300, Func<bool>? done = null) =>
+	/// <summary>Lets queued and delayed UI work run, on the UI thread as the app has it.</summary>
+	public void Settle(int milliseconds = 300, Func<bool>? done = null)
+	{
+		SynchronizationContext.SetSynchronizationContext(HostPlatform.Context);
 		HostPlatform.Dispatcher.RunFor(TimeSpan.FromMilliseconds(milliseconds), done);
+	}
 
 	public void Tap(string name)
 	{
+		SynchronizationContext.SetSynchronizationContext(HostPlatform.Context);
 		TextScreen.Tap(TextScreen.Find(Page, name));
 		Settle();
 	}

@@ -57,9 +57,11 @@ public class StartAndAboutTests(AppFixture app)
 	public void ZipButtonSavesTheLogFilesAndSaysWhere()
 	{
 		app.GoTo("AboutButton");
+		var saved = Path.Combine(app.DataFolder, "Saved");
 		app.Tap("ZipAndSaveLogsCommand");
+		app.Settle(2000, () => Directory.Exists(saved) && TextScreen.Render(app.Page).Contains(saved));
 
-		var zipPath = Directory.GetFiles(Path.Combine(app.DataFolder, "Saved"), "*.zip").Single();
+		var zipPath = Directory.GetFiles(saved, "*.zip").Single();
 		using (var zip = ZipFile.OpenRead(zipPath))
 			Assert.Contains(zip.Entries, e => e.Name.StartsWith("log-") && e.Length > 0);
 		Assert.Contains(zipPath, TextScreen.Render(app.Page));

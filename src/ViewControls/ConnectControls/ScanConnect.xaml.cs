@@ -1,4 +1,3 @@
-using CommunityToolkit.Maui.Views;
 using JalmeRio.Models;
 using JalmeRio.ViewModels;
 using System.Runtime.CompilerServices;
