@@ -37,7 +37,7 @@ public partial class ConnectionViewModel : BaseViewModel
 		UsbSerialChecked = Preferences.Get("IsUSBConnection", true);
 		BluetoothChecked = !UsbSerialChecked;
 		// The link can drop on its own, off the UI thread.
-		_connection.ConnectionStateChanged += (s, connected) => MainThread.BeginInvokeOnMainThread(() =>
+		_connection.ConnectionStateChanged += (s, connected) => Application.Current!.Dispatcher.Dispatch(() =>
 		{
 			if (!connected)
 				ResetDeviceInfo();

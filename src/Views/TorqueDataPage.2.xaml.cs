@@ -17,10 +17,6 @@ using System.Threading.Tasks;
 public partial class TorqueDataPage : ContentPage, IDisposable
 {
 
-    private readonly TorqueDataViewModel _viewModel;
-    private System.ComponentModel.PropertyChangedEventHandler? _titlePropertyChangedHandler;
-    private bool _sizeChanged;
-
     private SfButton TD_NavToggle = null!;
     private VerticalStackLayout TD_NavToolbar = null!;
     private SfButton ConnectionButton = null!;
@@ -34,221 +30,6 @@ public partial class TorqueDataPage : ContentPage, IDisposable
     private SfButton PopupSaveButton = null!;
     private SfButton PopupCancelButton = null!;
     private ToastView TorqueToast = null!;
-
-    public TorqueDataPage(TorqueDataViewModel viewModel)
-    {
-
-        InitializeComponent();
-
-        _viewModel = viewModel;
-
-        _titlePropertyChangedHandler = (s, e) =>
-        {
-            if (e.PropertyName == nameof(TorqueDataViewModel.TitleTranslationKey))
-            {
-            }
-        };
-        _viewModel.PropertyChanged += _titlePropertyChangedHandler;
-
-        BindingContext = _viewModel;
-
-        _sizeChanged = false;
-
-    }
-
-    protected override void OnAppearing()
-    {
-
-        base.OnAppearing();
-        // The constructor already subscribes this handler, so after the first appearance it runs
-        // twice for each change.
-        _viewModel.PropertyChanged += _titlePropertyChangedHandler;
-
-        // These handlers and the ShowToast subscription are added again on every OnAppearing, so a
-        // page shown several times receives each event more than once.
-        _viewModel.PopupSavedOperation += (s, args) =>
-        {
-            TorquePopup.IsVisible = false;
-        };
-
-        _viewModel.PopupCancelOperation += (s, args) =>
-        {
-            TorquePopup.IsVisible = false;
-        };
-
-        MessagingCenter.Subscribe<TorqueDataViewModel, string>(this, "ShowToast", (sender, arg) =>
-        {
-
-            ShowToast();
-
-        });
-
-        SetupInitialLayout();
-
-        // Removing the handler first keeps exactly one SizeChanged subscription however often the
-        // page appears.
-        SizeChanged -= OnPageSizeChanged;
-        SizeChanged += OnPageSizeChanged;
-
-        LoadData();
-
-    }
-
-    private void LoadData()
-    {
-
-        _viewModel.BackButtonCommand.ExecuteAsync(null);
-
-        _viewModel.InitializeViewModel();
-
-        _viewModel.PopupFilter();
-
-        _viewModel.UpdateDataCommand();
-
-        _viewModel.RefreshCollectionView();
-
-    }
-
-    public void ExportDataCheckBox_StateChanged(object? sender, StateChangedEventArgs e)
-    {
-
-    }
-
-    private void ShowToast()
-    {
-
-        // Fire-and-forget: the caller does not wait for the toast to finish.
-        _ = ShowToastAsync();
-
-    }
-
-    private async Task ShowToastAsync()
-    {
-
-        TorqueToast.IsVisible = true;
-
-        TorqueToast.Opacity = 1;
-
-        // The toast stays fully visible for 5 seconds, then fades out over 300 ms before it is
-        // hidden.
-        await Task.Delay(5000);
-
-        await TorqueToast.FadeTo(0, 300);
-
-        TorqueToast.IsVisible = false;
-
-    }
-
-    private void SetupInitialLayout()
-    {
-
-        _ = SetupLayout();
-
-        if (_viewModel.NavBarVisible)
-        {
-
-            TorqueDataContent.Margin = new Thickness(0);
-
-        }
-
-        _sizeChanged = _viewModel.NavBarVisible;
-
-    }
-
-    private void OnPageSizeChanged(object? sender, EventArgs e)
-    {
-
-        _ = SetupLayout();
-
-    }
-
-    private async Task SetupLayout()
-    {
-
-        // SizeChanged can fire before InitializeComponent has assigned these controls, so the
-        // layout pass returns early until they all exist.
-        if (TD_NavToggle == null
-             || TD_NavToolbar == null
-             || ConnectionButton == null
-             || TorqueDataButton == null
-             || SettingsButton == null
-             || AboutButton == null
-             || TorqueDataContent == null)
-        {
-
-            return;
-
-        }
-
-        // Below 241 px the toggle is hidden and disabled, and the toolbar is shown with
-        // narrow-layout margins; at 241 px and wider the toggle is shown and the toolbar is
-        // hidden.
-        var isWide = Width > 240;
-
-        TD_NavToggle.IsVisible = isWide;
-        TD_NavToggle.IsEnabled = isWide;
-
-        // _sizeChanged starts as NavBarVisible and then keeps the last isWide, so the content
-        // margin is only reset here while the previous pass was wide or the nav bar was visible on
-        // appearing.
-        if (_sizeChanged)
-        {
-
-            if (!isWide)
-            {
-
-                // The 135 bottom margin keeps the page content clear of the toolbar stacked below
-                // it in the narrow layout.
-                TorqueDataContent.Margin = new Thickness(0, 0, 0, 135);
-
-            }
-            else
-            {
-
-                TorqueDataContent.Margin = new Thickness(0, 0, 0, 0);
-
-            }
-
-            _sizeChanged = isWide;
-
-        }
-
-        // The toolbar and button changes run through the dispatcher because this method is also
-        // called from SizeChanged.
-        await Dispatcher.DispatchAsync(() =>
-        {
-
-            if (!isWide)
-            {
-
-                ConnectionButton.Margin = new Thickness(10, 0, 0, 0);
-                TorqueDataButton.Margin = new Thickness(10, 0, 0, 0);
-                SettingsButton.Margin = new Thickness(10, 0, 0, 89);
-                AboutButton.Margin = new Thickness(10);
-                TorqueDataContent.Margin = new Thickness(0, 0, 0, 135);
-
-                TD_NavToolbar.IsVisible = true;
-                TD_NavToolbar.IsEnabled = true;
-
-            }
-            else
-            {
-
-                TD_NavToolbar.IsVisible = false;
-                TD_NavToolbar.IsEnabled = false;
-
-            }
-
-        });
-    }
-
-    public void Dispose()
-    {
-
-        Dispose(true);
-        GC.SuppressFinalize(this);
-
-    }
 
     private void InitializeComponent()
     {
@@ -509,5 +290,21 @@ public partial class TorqueDataPage : ContentPage, IDisposable
         return ((IMarkupExtension<BindingBase>)new TranslateService { Name = name }).ProvideValue(null!);
 
     }
+
+    private static Label NavIcon(string glyph, string styleKey) => new() { Text = glyph, Style = GetResource<Style>(styleKey) };
+
+    private object LoadNavToggleTemplate() => NavIcon("\uE5D2", "navMenuLabelActive");
+
+    private object LoadConnectionButtonTemplate() => NavIcon("\uE8AC", "navMenuLabel");
+
+    private object LoadTorqueDataButtonTemplate() => NavIcon("\uE0EE", "navMenuLabelActive");
+
+    private object LoadSettingsButtonTemplate() => NavIcon("\uE8B8", "navMenuLabel");
+
+    private object LoadAboutButtonTemplate() => NavIcon("\uE88E", "navMenuLabel");
+
+    private object LoadPopupSaveButtonTemplate() => NavIcon("\uE161", "IconButtonLabel");
+
+    private object LoadPopupCancelButtonTemplate() => NavIcon("\uE5CD", "IconButtonLabel");
 
 }

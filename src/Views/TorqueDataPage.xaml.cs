@@ -230,9 +230,9 @@ public partial class TorqueDataPage : ContentPage, IDisposable
 			{
 				try
 				{
-					TdViewModelContentAction((int)TorqueDataViewModel.ContentActions.SaveChart);
-					// Because TdViewModelContentAction swallows exceptions, the success toast
-					// appears even when the layout fails to save the chart.
+					// Saved by the shown layout itself, so that a failure reaches the catch below
+					// and the success toast appears only for a saved chart.
+					await (_tdViewModel.IsLandscape ? _landscapeLayout.SaveChart() : _portraitLayout.SaveChart());
 					ToastNotify([AppResources.tst_chart_saved, 3000, 500]);
 				}
 				catch (Exception ex)

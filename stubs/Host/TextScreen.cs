@@ -5,6 +5,8 @@ using System.Reflection;
 using System.Text;
 using JalmeRio.ViewControls;
 using Syncfusion.Maui.Buttons;
+using Syncfusion.Maui.Charts;
+using Syncfusion.Maui.DataGrid;
 using Syncfusion.Maui.Core;
 using Syncfusion.Maui.Inputs;
 using Syncfusion.Maui.Inputs.DropDownControls;
@@ -26,7 +28,7 @@ public static class TextScreen
 				return;
 			foreach (var field in Fields(element.GetType()))
 				if (field.GetValue(element) is Element child && !names.ContainsKey(child))
-					names[child] = field.Name;
+					names[child] = field.Name.StartsWith('<') ? field.Name[1..field.Name.IndexOf('>')] : field.Name;
 			list.Add((element, names.GetValueOrDefault(element) ?? element.StyleId ?? CommandName(element)));
 			// What the platform does for an element it puts on the screen.
 			if (element is VisualElement visual && !(bool)IsLoadedFired.GetValue(visual)!)
@@ -65,6 +67,10 @@ public static class TextScreen
 				SfSwitch sw => $"{name}: ({(sw.IsOn == true ? "on" : "off")})",
 				DropDownListBase combo => $"{name}: <{combo.DisplayText(combo.SelectedItem)}> of {string.Join(" | ", (combo.ItemsSource ?? Array.Empty<object>()).Cast<object>().Select(combo.DisplayText))}",
 				SfNumericEntry entry => $"{name} = {entry.Value?.ToString(CultureInfo.InvariantCulture) ?? "(empty)"}",
+				SfCartesianChart chart => $"{name}: {chart.Title} [{string.Join(" ", chart.Series.SelectMany(c => c.YValues()).Select(v => v.ToString("F2", CultureInfo.InvariantCulture)))}]"
+					+ string.Concat(chart.Annotations.Where(a => a.IsVisible).Select(a => $" {a.Text} {a.Y1.ToString(CultureInfo.InvariantCulture)}")),
+				SfDataGrid grid => $"{name}: {string.Join(" | ", grid.Columns.Select(c => c.HeaderText))}"
+					+ string.Concat(grid.Rows().Select(row => "\n  " + string.Join(" | ", row))),
 				SfBusyIndicator busy => busy.IsRunning ? $"(busy) {busy.Title}" : null,
 				Label { GestureRecognizers.Count: > 0 } link => $"<{link.Text}>",
 				Label label when Shown(label.Text) && !(label.Parent?.Parent is ToastView or Border { Parent: ToastView }) => label.Text,
@@ -91,14 +97,14 @@ public static class TextScreen
 	private static string ButtonText(ButtonBase button)
 	{
 		if (button.ContentView == null)
-			return button.Text ?? "";
+			return Shown(button.Text) ? button.Text : ToolTipProperties.GetText(button)?.ToString() ?? "";
 		var parts = Visible(button.ContentView).Select(e => e.Element switch
 		{
 			Label label => label.Text,
 			Image { Source: FileImageSource file } => file.File,
 			_ => null
 		}).Where(Shown);
-		return string.Join(" ", parts.DefaultIfEmpty(button.Text ?? ""));
+		return string.Join(" ", parts.DefaultIfEmpty(Shown(button.Text) ? button.Text : ToolTipProperties.GetText(button)?.ToString() ?? ""));
 	}
 
 	/// <summary>Runs one typed command on the page; returns false for quit.</summary>

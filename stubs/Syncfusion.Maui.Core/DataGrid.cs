@@ -22,8 +22,26 @@ public class DataGridCell : View
 	public Color TextColor { get => (Color)GetValue(TextColorProperty); set => SetValue(TextColorProperty, value); }
 }
 
+public class DataGridTextColumn
+{
+	public string MappingName { get; set; } = "";
+	public string HeaderText { get; set; } = "";
+	public string Format { get; set; } = "";
+}
+
 public class SfDataGrid : View
 {
+	public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create(nameof(ItemsSource), typeof(System.Collections.IEnumerable), typeof(SfDataGrid));
+
+	public System.Collections.IEnumerable? ItemsSource { get => (System.Collections.IEnumerable?)GetValue(ItemsSourceProperty); set => SetValue(ItemsSourceProperty, value); }
+	public IList<DataGridTextColumn> Columns { get; } = new List<DataGridTextColumn>();
+
+	/// <summary>Each row's cells as the columns show them.</summary>
+	public IEnumerable<string[]> Rows() => (ItemsSource ?? Array.Empty<object>()).Cast<object>().Select(item => Columns.Select(c =>
+		item.GetType().GetProperty(c.MappingName)?.GetValue(item) is { } value
+			? value is IFormattable f && c.Format != "" ? f.ToString(c.Format, System.Globalization.CultureInfo.InvariantCulture) : value.ToString() ?? ""
+			: "").ToArray());
+
 	static BindableProperty Create<T>(string name, T value) => BindableProperty.Create(name, typeof(T), typeof(SfDataGrid), value);
 
 	public static readonly BindableProperty AutoGenerateColumnsModeProperty = Create("AutoGenerateColumnsMode", AutoGenerateColumnsMode.Reset);

@@ -25,6 +25,13 @@ public sealed class AppFixture
 		Settle();
 	}
 
+	/// <summary>Goes to a page by its route, as the navigation bar's buttons do.</summary>
+	public void Navigate(string route)
+	{
+		_ = Shell.Current.GoToAsync($"//{route}");
+		Settle();
+	}
+
 	public void GoTo(string navButton)
 	{
 		if (Page.GetType().Name != navButton.Replace("Button", "Page"))
