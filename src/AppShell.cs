@@ -13,6 +13,7 @@ public class AppShell : Shell
 	{
 		FlyoutBehavior = FlyoutBehavior.Disabled;
 		Add<ConnectionPage>(NavigationTargets.ConnectionPage);
+		Add<ForceDataPage>(NavigationTargets.ForceDataPage);
 		Add<TorqueDataPage>(NavigationTargets.TorqueDataPage);
 		Add<SettingsPage>(NavigationTargets.SettingsPage);
 		Add<AboutPage>(NavigationTargets.AboutPage);

@@ -31,6 +31,8 @@ public static class MauiProgram
 		builder.Services.AddSingleton<ConnectionViewModel>();
 		builder.Services.AddSingleton<AboutPage>();
 		builder.Services.AddSingleton<AboutViewModel>();
+		builder.Services.AddSingleton<ForceDataPage>();
+		builder.Services.AddSingleton<ForceDataViewModel>();
 		builder.Services.AddSingleton<TorqueDataPage>();
 		builder.Services.AddSingleton<TorqueDataViewModel>();
 		builder.Services.AddSingleton<SettingsPage>();

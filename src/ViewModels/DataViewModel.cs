@@ -72,6 +72,13 @@ public abstract partial class DataViewModel : BaseViewModel
 		}
 	}
 
+	/// <summary>Shows the content that depends on the gauge, after a change of device.</summary>
+	public void UpdateDeviceContent()
+	{
+		SendContentAction((int)ContentActions.SetUnitLabels);
+		CalculateStats(true);
+	}
+
 	public void ApplyLimits(bool enableLimits, double upperLimit, double lowerLimit)
 	{
 		Limits.Save(enableLimits, upperLimit, lowerLimit);

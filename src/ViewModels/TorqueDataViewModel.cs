@@ -34,11 +34,5 @@ public partial class TorqueDataViewModel : DataViewModel
 		_listening = null;
 	}
 
-	public void UpdateDeviceContent()
-	{
-		SendContentAction((int)ContentActions.SetUnitLabels);
-		CalculateStats(true);
-	}
-
 	private void OnTestFinished(ReadingRecord peak) => Application.Current!.Dispatcher.Dispatch(() => AddReadings([peak]));
 }

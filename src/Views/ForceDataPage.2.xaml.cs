@@ -8,7 +8,7 @@ public partial class ForceDataPage : global::Microsoft.Maui.Controls.ContentPage
 
 {
 
-    object LoadDataTemplate()
+    object LoadNavToggleTemplate()
 
     {
 

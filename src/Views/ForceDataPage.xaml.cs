@@ -7,11 +7,8 @@ using Serilog;
 using Microsoft.Extensions.Logging;
 using JalmeRio.Enums;
 using Syncfusion.Maui.DataGrid;
-using CommunityToolkit.Maui.Core.Primitives;
-using CommunityToolkit.Maui.Alerts;
 using JalmeRio.ViewModels.Records;
 using Syncfusion.Maui.Charts;
-using JalmeRio.Report.PDF;
 using Microsoft.Maui.Layouts;
 using Microsoft.Maui;
 using Microsoft.Maui.Platform;
@@ -25,6 +22,8 @@ using CommunityToolkit.Maui.Behaviors;
 using CommunityToolkit.Maui.Core;
 using Microsoft.Maui.Controls.Xaml;
 using JalmeRio.ViewControls;
+using JalmeRio.ViewControls.ForceControls;
+using JalmeRio.Resources.Strings;
 
 
 namespace JalmeRio.Views;
@@ -46,9 +45,95 @@ public partial class ForceDataPage : ContentPage, IDisposable
     private SfButton PopupCancelButton;
     private ToastView ForceToast;
 
-    public ForceDataPage()
+    private readonly ForceDataViewModel _fdViewModel;
+    private readonly ForceDataLayout _layout = new();
+    private bool _init;
+    private bool _disposed;
+
+    public ForceDataPage(ForceDataViewModel forceDataViewModel)
     {
         InitializeComponent();
+        _fdViewModel = forceDataViewModel;
+        BindingContext = _fdViewModel;
+        ForceDataContent.Content = _layout;
+    }
+
+    protected override void OnAppearing()
+    {
+        base.OnAppearing();
+        _fdViewModel.ContentAction += FdViewModelContentAction;
+        _fdViewModel.PageAction += FdViewModelPageAction;
+
+        // Deferred like the other data pages, so the page is shown before its content is rebuilt.
+        Dispatcher.DispatchDelayed(TimeSpan.FromMilliseconds(50), () =>
+        {
+            _fdViewModel.StartWindowHandler();
+            if (!_init || _fdViewModel.DeviceChanged) { _fdViewModel.DeviceChanged = false; _fdViewModel.UpdateDeviceContent(); }
+        });
+    }
+
+    protected override void OnNavigatedTo(NavigatedToEventArgs args)
+    {
+        base.OnNavigatedTo(args);
+        Dispatcher.DispatchDelayed(TimeSpan.FromMilliseconds(50), () =>
+        {
+            if (!_init || _fdViewModel.ThemeChanged)
+            {
+                _fdViewModel.ThemeChanged = false;
+                FdViewModelContentAction((int)DataViewModel.ContentActions.SetUnitLabels);
+                FdViewModelContentAction((int)DataViewModel.ContentActions.SetTorqueContentView);
+                FdViewModelContentAction((int)DataViewModel.ContentActions.SetTargetLineColour,
+                    _fdViewModel.Limits.EnableLimits ? [Colors.Black] : [(Color)Application.Current!.Resources["LabelText"]]);
+            }
+            if (!_init || _fdViewModel.LanguageChanged)
+            {
+                _fdViewModel.LanguageChanged = false;
+                FdViewModelContentAction((int)DataViewModel.ContentActions.SetChartContentView);
+                FdViewModelContentAction((int)DataViewModel.ContentActions.SetChartLabels);
+            }
+            _fdViewModel.CalculateStats(true);
+            if (!_fdViewModel.IsLandscape) { _fdViewModel.ToggleNavBar(); }
+            _init = true;
+            GeneralService.PopPrevious();
+        });
+    }
+
+    protected override void OnDisappearing()
+    {
+        base.OnDisappearing();
+        FdViewModelContentAction((int)DataViewModel.ContentActions.UpdateChartData, [0]);
+        _fdViewModel.StopWindowHandler();
+        _fdViewModel.ContentAction -= FdViewModelContentAction;
+        _fdViewModel.PageAction -= FdViewModelPageAction;
+        _fdViewModel.IsBusy = false;
+    }
+
+    private void FdViewModelContentAction(int act, object[]? args = null) => _layout.SendAction(act, args);
+
+    private void FdViewModelPageAction(int act, object[] args)
+    {
+        switch (act)
+        {
+            case (int)DataViewModel.PageActions.DisplayToast:
+                if (args.Length >= 3 && args[0] is string message && args[1] is int duration && args[2] is int delay)
+                    ForceToast.EnqueueToast(message, duration, delay);
+                break;
+            case (int)DataViewModel.PageActions.DisplayPopup:
+                EnableSave();
+                ForcePopup.IsVisible = true;
+                ForcePopup.InputTransparent = false;
+                break;
+        }
+    }
+
+    public void Dispose()
+    {
+        if (_disposed)
+            return;
+        _fdViewModel.ContentAction -= FdViewModelContentAction;
+        _fdViewModel.PageAction -= FdViewModelPageAction;
+        _disposed = true;
+        GC.SuppressFinalize(this);
     }
 
     /// <summary>
@@ -298,19 +383,64 @@ public partial class ForceDataPage : ContentPage, IDisposable
 
     private void ExportDataCheckBox_StateChanged(object? sender, StateChangedEventArgs e)
     {
+        EnableSave();
     }
 
     private void ExportChartCheckBox_StateChanged(object? sender, StateChangedEventArgs e)
     {
+        EnableSave();
     }
 
-    private void PopupSaveButton_Clicked(object? sender, EventArgs e)
+    /// <summary>Save is enabled only while at least one export option is ticked.</summary>
+    private void EnableSave()
     {
-        ForcePopup.IsVisible = false;
+        PopupSaveButton.IsEnabled = ExportDataCheckBox.IsChecked == true || ExportChartCheckBox.IsChecked == true;
+    }
+
+    private async void PopupSaveButton_Clicked(object? sender, EventArgs e)
+    {
+        // Data export runs before chart export; the popup is reset afterwards either way.
+        if (ExportDataCheckBox.IsChecked == true)
+            await _fdViewModel.SaveDataAsync();
+
+        if (ExportChartCheckBox.IsChecked == true)
+        {
+            try
+            {
+                await _layout.SaveChart();
+                ForceToast.EnqueueToast(AppResources.tst_chart_saved, 3000, 500);
+            }
+            catch (Exception)
+            {
+                ForceToast.EnqueueToast(AppResources.err_saving_chart, 3000, 500);
+            }
+        }
+        PopupCancelButton_Clicked(sender, e);
     }
 
     private void PopupCancelButton_Clicked(object? sender, EventArgs e)
     {
+        ExportDataCheckBox.IsChecked = false;
+        ExportChartCheckBox.IsChecked = false;
+        PopupSaveButton.IsEnabled = false;
         ForcePopup.IsVisible = false;
+        ForcePopup.InputTransparent = true;
     }
+
+    private static Label NavIcon(string glyph, string styleKey) =>
+        new() { Text = glyph, Style = (Style)Application.Current!.Resources[styleKey] };
+
+    private object LoadConnectionTemplate() => NavIcon("\uE8AC", "navMenuLabel");
+
+    private object LoadForceDataTemplate() => NavIcon("\uE322", "navMenuLabelActive");
+
+    private object LoadLiveGraphTemplate() => NavIcon("\uE6E1", "navMenuLabel");
+
+    private object LoadSettingsTemplate() => NavIcon("\uE8B8", "navMenuLabel");
+
+    private object LoadAboutTemplate() => NavIcon("\uE88E", "navMenuLabel");
+
+    private object LoadSaveTemplate() => NavIcon("\uE161", "IconButtonLabel");
+
+    private object LoadCancelTemplate() => NavIcon("\uE5CD", "IconButtonLabel");
 }

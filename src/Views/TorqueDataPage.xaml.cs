@@ -137,6 +137,7 @@ public partial class TorqueDataPage : ContentPage, IDisposable
 				ToastNotify(args);
 				break;
 			case (int)TorqueDataViewModel.PageActions.DisplayPopup:
+				EnableSave();
 				TorquePopup.IsVisible = true;
 				TorquePopup.InputTransparent = false;
 				break;

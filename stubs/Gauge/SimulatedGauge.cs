@@ -10,7 +10,7 @@ public sealed class SimulatedGauge(string brand, string model, string serial)
 {
 	private readonly Random _random = new();
 	private readonly List<double> _memory = new();
-	private double _value;
+	private double? _value;
 
 	public string Brand => brand;
 	public string Model => model;
@@ -126,7 +126,7 @@ public sealed class SimulatedGauge(string brand, string model, string serial)
 	private double Step()
 	{
 		lock (_random)
-			return _value = Math.Clamp(_value + (_random.NextDouble() - 0.4) * Range / 25, 0, Range);
+			return (_value = Math.Clamp((_value ?? Range / 4) + (_random.NextDouble() - 0.4) * Range / 25, 0, Range)).Value;
 	}
 
 	private double Peak()
