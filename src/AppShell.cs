@@ -15,6 +15,7 @@ public class AppShell : Shell
 		Add<ConnectionPage>(NavigationTargets.ConnectionPage);
 		Add<ForceDataPage>(NavigationTargets.ForceDataPage);
 		Add<TorqueDataPage>(NavigationTargets.TorqueDataPage);
+		Add<LiveGraphPage>(NavigationTargets.LiveGraphPage);
 		Add<SettingsPage>(NavigationTargets.SettingsPage);
 		Add<AboutPage>(NavigationTargets.AboutPage);
 	}

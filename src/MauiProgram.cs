@@ -33,6 +33,8 @@ public static class MauiProgram
 		builder.Services.AddSingleton<AboutViewModel>();
 		builder.Services.AddSingleton<ForceDataPage>();
 		builder.Services.AddSingleton<ForceDataViewModel>();
+		builder.Services.AddSingleton<LiveGraphPage>();
+		builder.Services.AddSingleton<LiveGraphViewModel>();
 		builder.Services.AddSingleton<TorqueDataPage>();
 		builder.Services.AddSingleton<TorqueDataViewModel>();
 		builder.Services.AddSingleton<SettingsPage>();

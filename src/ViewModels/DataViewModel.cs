@@ -1,6 +1,4 @@
 using System.Collections.ObjectModel;
-using System.Text;
-using CommunityToolkit.Maui.Storage;
 using CommunityToolkit.Mvvm.Input;
 using JalmeRio.Enums;
 using JalmeRio.ImportExport.Services;
@@ -141,8 +139,7 @@ public abstract partial class DataViewModel : BaseViewModel
 	/// <summary>Saves the readings as a CSV file where the user chooses.</summary>
 	public async Task SaveDataAsync()
 	{
-		using var csv = new MemoryStream(Encoding.UTF8.GetBytes(CsvExportService.ToCsv(Readings)));
-		var result = await FileSaver.Default.SaveAsync($"{FilePrefix}_data_{DateTime.Now:yyyyMMdd_HHmmss}.csv", csv);
+		var result = await CsvExportService.SaveAsync(FilePrefix, Readings);
 		Toast(result.IsSuccessful ? string.Format(AppResources.tst_data_saved, result.FilePath) : AppResources.err_saving_data);
 	}
 

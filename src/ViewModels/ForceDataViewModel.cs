@@ -29,4 +29,7 @@ public partial class ForceDataViewModel : DataViewModel
 			Toast(string.Format(AppResources.err_gauge, ex.Message));
 		}
 	}
+
+	/// <summary>Adds a reading taken elsewhere, such as the live graph's maximum.</summary>
+	public void AddReading(Records.ReadingRecord reading) => AddReadings([reading]);
 }
