@@ -1,7 +1,6 @@
 namespace JalmeRio.Models;
 
 /// <summary>
-/// The gauge the app is set up for (Brand and Model from the settings) and, once one is read,
-/// what the gauge says of itself.
+/// The gauge the app is set up for: Brand and Model from the settings.
 /// </summary>
-public record DeviceConfig(string Brand, string Model, string Serial = "", string Unit = "");
+public record DeviceConfig(string Brand, string Model);

@@ -120,10 +120,8 @@ public partial class ConnectionViewModel : BaseViewModel
 		}
 	}
 
-	/// <summary>The device the settings name, with what the gauge said of itself.</summary>
 	public void UpdateDeviceConfig() =>
-		DeviceConfig = new DeviceConfig(Preferences.Get("Brand", "Garmetor"), Preferences.Get("Model", "DFS"),
-			_deviceInfo?.Serial ?? "", _deviceInfo?.Unit ?? "");
+		DeviceConfig = new DeviceConfig(Preferences.Get("Brand", "Garmetor"), Preferences.Get("Model", "DFS"));
 
 	public void UpdateDeviceContent()
 	{
@@ -167,7 +165,6 @@ public partial class ConnectionViewModel : BaseViewModel
 	private void ShowDeviceInfo(GaugeInfo? info)
 	{
 		_deviceInfo = info;
-		UpdateDeviceConfig();
 		SendContentAction((int)ContentActions.ShowDeviceInfo, info!);
 	}
 

@@ -12,9 +12,6 @@ public sealed class SimulatedGauge(string brand, string model, string serial)
 	private readonly List<double> _memory = new();
 	private double? _value;
 
-	public string Brand => brand;
-	public string Model => model;
-	public string Serial => serial;
 	public bool IsTorqueTester => brand == "Ediron";
 	public string Unit => IsTorqueTester ? "Nm" : "N";
 	private double Range => IsTorqueTester ? 10 : 50;

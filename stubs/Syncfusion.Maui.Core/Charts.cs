@@ -32,7 +32,6 @@ public class CartesianSeries : BindableObject
 	public IEnumerable? ItemsSource { get => (IEnumerable?)GetValue(ItemsSourceProperty); set => SetValue(ItemsSourceProperty, value); }
 	public string XBindingPath { get; set; } = "";
 	public string YBindingPath { get; set; } = "";
-	public string Label { get; set; } = "";
 	public Brush? Fill { get; set; }
 
 	/// <summary>The Y values of the items, read through YBindingPath.</summary>

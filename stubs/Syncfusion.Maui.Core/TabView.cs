@@ -9,7 +9,6 @@ public class SfTabItem : View
 
 	public Color TextColor { get => (Color)GetValue(TextColorProperty); set => SetValue(TextColorProperty, value); }
 	public string Header { get => (string)GetValue(HeaderProperty); set => SetValue(HeaderProperty, value); }
-	public ImageSource? ImageSource { get; set; }
 	public View? Content { get; set; }
 
 	/// <summary>What a tap does: selects this tab.</summary>
