@@ -1,6 +1,9 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using JalmeRio.Enums;
+using JalmeRio.ImportExport.Services;
+using JalmeRio.Resources.Strings;
+using JalmeRio.ViewModels.Records;
 
 namespace JalmeRio.ViewModels;
 
@@ -95,6 +98,25 @@ public partial class BaseViewModel : ObservableObject
 	protected void SendPageAction(int act, params object[] args) => PageAction?.Invoke(act, args);
 
 	protected void SendContentAction(int act, params object[] args) => ContentAction?.Invoke(act, args);
+
+	/// <summary>Saves readings as a CSV file where the user chooses, and says where or that it failed.</summary>
+	protected async Task SaveReadingsAsync(string filePrefix, IEnumerable<ReadingRecord> readings)
+	{
+		var result = await CsvExportService.SaveAsync(filePrefix, readings);
+		Toast(result.IsSuccessful ? string.Format(AppResources.tst_data_saved, result.FilePath) : AppResources.err_saving_data);
+	}
+
+	/// <summary>Puts readings on the clipboard as CSV, or says there are none.</summary>
+	protected async Task CopyReadingsAsync(IReadOnlyCollection<ReadingRecord> readings)
+	{
+		if (readings.Count == 0)
+		{
+			Toast(AppResources.tst_no_data);
+			return;
+		}
+		await Clipboard.Default.SetTextAsync(CsvExportService.ToCsv(readings));
+		Toast(AppResources.tst_copied);
+	}
 
 	/// <summary>Shows a toast on the page: the message, how long it stays and the delay before it.</summary>
 	protected void Toast(string message, int duration = 3000, int delay = 0) => SendPageAction(0, message, duration, delay);

@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 using CommunityToolkit.Mvvm.Input;
 using JalmeRio.Enums;
-using JalmeRio.ImportExport.Services;
 using JalmeRio.Resources.Strings;
 using JalmeRio.Services;
 using JalmeRio.Services.Connections;
@@ -136,24 +135,10 @@ public abstract partial class DataViewModel : BaseViewModel
 			SendPageAction((int)PageActions.DisplayPopup);
 	}
 
-	/// <summary>Saves the readings as a CSV file where the user chooses.</summary>
-	public async Task SaveDataAsync()
-	{
-		var result = await CsvExportService.SaveAsync(FilePrefix, Readings);
-		Toast(result.IsSuccessful ? string.Format(AppResources.tst_data_saved, result.FilePath) : AppResources.err_saving_data);
-	}
+	public Task SaveDataAsync() => SaveReadingsAsync(FilePrefix, Readings);
 
 	[RelayCommand]
-	private async Task CopyData()
-	{
-		if (Readings.Count == 0)
-		{
-			Toast(AppResources.tst_no_data);
-			return;
-		}
-		await Clipboard.Default.SetTextAsync(CsvExportService.ToCsv(Readings));
-		Toast(AppResources.tst_copied);
-	}
+	private Task CopyData() => CopyReadingsAsync(Readings);
 
 	[RelayCommand]
 	private void DeleteData()

@@ -1,7 +1,6 @@
 using System.Globalization;
 using CommunityToolkit.Mvvm.Input;
 using JalmeRio.Enums;
-using JalmeRio.ImportExport.Services;
 using JalmeRio.Resources.Strings;
 using JalmeRio.Services.Connections;
 using JalmeRio.Services.Device;
@@ -118,23 +117,10 @@ public partial class LiveGraphViewModel : BaseViewModel, IDisposable
 			SendPageAction(DisplayPopupAction);
 	}
 
-	public async Task SaveDataAsync()
-	{
-		var result = await CsvExportService.SaveAsync("live", LiveReadings);
-		Toast(result.IsSuccessful ? string.Format(AppResources.tst_data_saved, result.FilePath) : AppResources.err_saving_data);
-	}
+	public Task SaveDataAsync() => SaveReadingsAsync("live", LiveReadings);
 
 	[RelayCommand]
-	private async Task CopyLiveData()
-	{
-		if (LiveReadings.Count == 0)
-		{
-			Toast(AppResources.tst_no_data);
-			return;
-		}
-		await Clipboard.Default.SetTextAsync(CsvExportService.ToCsv(LiveReadings));
-		Toast(AppResources.tst_copied);
-	}
+	private Task CopyLiveData() => CopyReadingsAsync(LiveReadings);
 
 	[RelayCommand]
 	private void DeleteLiveData()
