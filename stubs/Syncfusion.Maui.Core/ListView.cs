@@ -13,7 +13,6 @@ public class ItemSelectionChangedEventArgs : EventArgs
 public class SfListView : View
 {
 	public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create(nameof(ItemsSource), typeof(IEnumerable), typeof(SfListView));
-	public static readonly BindableProperty ItemTemplateProperty = BindableProperty.Create(nameof(ItemTemplate), typeof(DataTemplate), typeof(SfListView));
 	public static readonly BindableProperty SelectedItemProperty = BindableProperty.Create(nameof(SelectedItem), typeof(object), typeof(SfListView), null, BindingMode.TwoWay,
 		propertyChanged: (b, o, n) => ((SfListView)b).SelectionChanged?.Invoke(b, new ItemSelectionChangedEventArgs
 		{
@@ -22,7 +21,6 @@ public class SfListView : View
 		}));
 
 	public IEnumerable ItemsSource { get => (IEnumerable)GetValue(ItemsSourceProperty); set => SetValue(ItemsSourceProperty, value); }
-	public DataTemplate ItemTemplate { get => (DataTemplate)GetValue(ItemTemplateProperty); set => SetValue(ItemTemplateProperty, value); }
 	public object SelectedItem { get => GetValue(SelectedItemProperty); set => SetValue(SelectedItemProperty, value); }
 
 	public event EventHandler<ItemSelectionChangedEventArgs>? SelectionChanged;
