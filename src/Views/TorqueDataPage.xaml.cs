@@ -96,8 +96,8 @@ public partial class TorqueDataPage : ContentPage, IDisposable
 
 	/// <summary>
 	/// Gives the page only the layout for the current orientation and drops the other one, so it is
-	/// rebuilt on the next switch. With reInit set, the chart, page content and data grid are
-	/// pushed again into the newly shown layout.
+	/// rebuilt on the next switch. With reInit set, the labels, colours, chart, page content and
+	/// data grid are pushed again into the newly shown layout.
 	/// </summary>
 	private void SetLayout(bool reInit)
 	{
@@ -116,7 +116,12 @@ public partial class TorqueDataPage : ContentPage, IDisposable
 		
 		if (reInit)
 		{
+			TdViewModelContentAction((int)TorqueDataViewModel.ContentActions.SetUnitLabels);
+			TdViewModelContentAction((int)TorqueDataViewModel.ContentActions.SetTorqueContentView);
+			TdViewModelContentAction((int)TorqueDataViewModel.ContentActions.SetTargetLineColour,
+				_tdViewModel.TorqueLimits.EnableLimits ? [Colors.Black] : [(Color)Application.Current.Resources["LabelText"]]);
 			TdViewModelContentAction((int)TorqueDataViewModel.ContentActions.SetChartContentView);
+			TdViewModelContentAction((int)TorqueDataViewModel.ContentActions.SetChartLabels);
 			TdViewModelContentAction((int)TorqueDataViewModel.ContentActions.SetPageContent);
 			RefreshDataGrid();
 		}

@@ -65,6 +65,23 @@ public sealed class TorqueDataTests : IDisposable
 	}
 
 	[Fact]
+	public void TheLayoutOfATurnedWindowShowsTheGridHeadersAndTheReadings()
+	{
+		Download();
+		string Expected() => "ReadingsGrid: No. | Value (Nm) | Result" + string.Concat(ViewModel.Readings.Select(r =>
+			$"\n  {r.Number} | {r.Value.ToString("F2", System.Globalization.CultureInfo.InvariantCulture)} | {r.Result}"));
+		var shown = new List<(string Expected, string Text)>();
+		foreach (var size in new[] { "size 600 1000", "size 1110 810" })
+		{
+			TextScreen.Command(_app.Page, size);
+			_app.Settle();
+			shown.Add((Expected(), TextScreen.Render(_app.Page)));
+		}
+
+		Assert.All(shown, s => Assert.Contains(s.Expected, s.Text));
+	}
+
+	[Fact]
 	public void LimitsGiveTheCountsAndAreSaved()
 	{
 		Download();
