@@ -104,14 +104,18 @@ public class ConnectionService(IBluetoothLe? bluetooth) : IConnectionStateServic
 
 		var port = new SerialPort(device.ComPort, BaudRate) { NewLine = "\r\n" };
 		port.Open();
-		// A serial stream does not end when its device goes away (unplugged, switched off), so the
-		// device file is watched, and the port closed when it is gone, which ends the link.
-		var watch = new Timer(_ =>
+		// A serial stream does not end when its device goes away (unplugged, switched off), so a
+		// port that is a device file (not a name such as COM3) is watched, and closed when the file
+		// is gone, which ends the link.
+		if (File.Exists(device.ComPort))
 		{
-			if (!File.Exists(device.ComPort))
-				port.Close();
-		}, null, PortWatchInterval, PortWatchInterval);
-		port.Disposed += (s, e) => watch.Dispose();
+			var watch = new Timer(_ =>
+			{
+				if (!File.Exists(device.ComPort))
+					port.Close();
+			}, null, PortWatchInterval, PortWatchInterval);
+			port.Disposed += (s, e) => watch.Dispose();
+		}
 		return new GaugeClient(port.BaseStream, port);
 	}
 
