@@ -1,3 +1,5 @@
+using CommunityToolkit.Maui.Behaviors;
+
 namespace JalmeRio.ViewControls;
 
 /// <summary>
@@ -8,12 +10,15 @@ public class SymbolIconView : ContentView
 	public static readonly BindableProperty IconSourceProperty = BindableProperty.Create(nameof(IconSource), typeof(ImageSource), typeof(SymbolIconView),
 		propertyChanged: (b, o, n) => ((SymbolIconView)b)._image.Source = (ImageSource)n);
 
-	public static readonly BindableProperty SymbolColorProperty = BindableProperty.Create(nameof(SymbolColor), typeof(Color), typeof(SymbolIconView));
+	public static readonly BindableProperty SymbolColorProperty = BindableProperty.Create(nameof(SymbolColor), typeof(Color), typeof(SymbolIconView),
+		propertyChanged: (b, o, n) => ((SymbolIconView)b)._tint.TintColor = (Color)n);
 
+	private readonly IconTintColorBehavior _tint = new();
 	private readonly Image _image = new() { WidthRequest = 24, HeightRequest = 24 };
 
 	public SymbolIconView()
 	{
+		_image.Behaviors.Add(_tint);
 		Content = _image;
 	}
 

@@ -1,5 +1,5 @@
 // Stand-in for CommunityToolkit.Maui (not served here): the members the app calls. The status bar
-// behaviour only keeps its settings (there is no status bar); FileSaver writes into the host's
+// and icon tint behaviours only keep their settings (there is no renderer); FileSaver writes into the host's
 // data folder and says where.
 using System.Globalization;
 
@@ -22,6 +22,13 @@ namespace CommunityToolkit.Maui.Behaviors
 
 		public Color StatusBarColor { get => (Color)GetValue(StatusBarColorProperty); set => SetValue(StatusBarColorProperty, value); }
 		public StatusBarStyle StatusBarStyle { get => (StatusBarStyle)GetValue(StatusBarStyleProperty); set => SetValue(StatusBarStyleProperty, value); }
+	}
+
+	public class IconTintColorBehavior : Behavior<View>
+	{
+		public static readonly BindableProperty TintColorProperty = BindableProperty.Create(nameof(TintColor), typeof(Color), typeof(IconTintColorBehavior));
+
+		public Color? TintColor { get => (Color?)GetValue(TintColorProperty); set => SetValue(TintColorProperty, value); }
 	}
 }
 

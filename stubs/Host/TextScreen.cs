@@ -3,6 +3,7 @@
 using System.Globalization;
 using System.Reflection;
 using System.Text;
+using CommunityToolkit.Maui.Behaviors;
 using JalmeRio.ViewControls;
 using Syncfusion.Maui.Buttons;
 using Syncfusion.Maui.Charts;
@@ -101,7 +102,7 @@ public static class TextScreen
 		var parts = Visible(button.ContentView).Select(e => e.Element switch
 		{
 			Label label => label.Text,
-			Image { Source: FileImageSource file } => file.File,
+			Image { Source: FileImageSource file } image => $"{file.File}{string.Concat(image.Behaviors.OfType<IconTintColorBehavior>().Select(t => $" {t.TintColor?.ToArgbHex()}"))}",
 			_ => null
 		}).Where(Shown);
 		return string.Join(" ", parts.DefaultIfEmpty(Shown(button.Text) ? button.Text : ToolTipProperties.GetText(button)?.ToString() ?? ""));

@@ -30,6 +30,9 @@ public class StartAndAboutTests(AppFixture app)
 		var text = TextScreen.Render(app.Page);
 		Assert.Contains($"Version {AppInfo.Current.VersionString}", text);
 		Assert.Contains($"© {DateTime.Now.Year}", text);
+		string Tint(string key) => ((Color)Application.Current!.Resources[key]).ToArgbHex();
+		Assert.Contains($"[AboutButton: info_24px_white.png {Tint("IconSelected")}]", text);
+		Assert.Contains($"[SettingsButton: settings_24px_white.png {Tint("Icon")}]", text);
 	}
 
 	[Fact]
