@@ -22,11 +22,23 @@ namespace Syncfusion.Maui.Core
 
 namespace Syncfusion.Licensing
 {
-	/// <summary>Keeps the key it is given; no key is valid here, so the licence check never passes.</summary>
+	/// <summary>
+	/// Keeps the key it is given. No key is valid here, so, as the library does with a key that is
+	/// not valid, it says once on the screen that the controls run without a valid licence.
+	/// </summary>
 	public static class SyncfusionLicenseProvider
 	{
+		private static bool _noticeShown;
+
 		public static string? RegisteredKey { get; private set; }
 
-		public static void RegisterLicense(string key) => RegisteredKey = key;
+		public static void RegisterLicense(string key)
+		{
+			RegisteredKey = key;
+			if (_noticeShown)
+				return;
+			_noticeShown = true;
+			Console.WriteLine("[licence] The Syncfusion controls run without a valid licence key.");
+		}
 	}
 }
