@@ -7,7 +7,18 @@ public sealed class AppFixture
 {
 	public string DataFolder { get; } = Path.Combine(Path.GetTempPath(), $"jalmerio-tests-{Guid.NewGuid():N}");
 
-	public AppFixture() => HostPlatform.Start(DataFolder);
+	public AppFixture()
+	{
+		HostPlatform.Start(DataFolder);
+		StartPreferences = File.ReadAllText(Path.Combine(DataFolder, "preferences.json"));
+		StartScreen = TextScreen.Render(Page);
+		StartThemes = Application.Current!.Resources.MergedDictionaries.ToList();
+	}
+
+	/// <summary>What the start left, before any test ran: the preferences file, the first screen, the themes.</summary>
+	public string StartPreferences { get; }
+	public string StartScreen { get; }
+	public List<ResourceDictionary> StartThemes { get; }
 
 	public Page Page => HostPlatform.CurrentPage!;
 

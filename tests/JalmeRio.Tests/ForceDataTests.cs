@@ -44,11 +44,14 @@ public sealed class ForceDataTests : IDisposable
 	[Fact]
 	public void WithoutAGaugeTheButtonsSaySo()
 	{
-		_app.Tap("PrintButton");
-		_app.Tap("DownloadButton");
-
+		// Each button's toast is seen on its own, once the one before it has gone.
+		foreach (var button in new[] { "PrintButton", "DownloadButton" })
+		{
+			_app.Settle(4000, () => !TextScreen.Render(_app.Page).Contains("~ toast"));
+			_app.Tap(button);
+			Assert.Contains("~ toast: No gauge is connected ~", TextScreen.Render(_app.Page));
+		}
 		Assert.Empty(ViewModel.Readings);
-		Assert.Contains("No gauge is connected", TextScreen.Render(_app.Page));
 	}
 
 	[Fact]

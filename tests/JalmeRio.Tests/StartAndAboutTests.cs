@@ -14,10 +14,12 @@ public class StartAndAboutTests(AppFixture app)
 	[Fact]
 	public void StartWritesDefaultsAndShowsFirstPageInLightEnglish()
 	{
-		Assert.Equal("Garmetor", Preferences.Get("Brand", ""));
-		Assert.True(Preferences.ContainsKey("IsUSBConnection"));
-		Assert.Contains(Application.Current!.Resources.MergedDictionaries, d => d is LightTheme);
-		Assert.Contains("Settings", TextScreen.Render(app.Page));
+		var defaults = System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, string>>(app.StartPreferences)!;
+		Assert.Equal(("Light", "en", "Garmetor", "DFS", "True"),
+			(defaults["Theme"], defaults["Language"], defaults["Brand"], defaults["Model"], defaults["IsUSBConnection"]));
+		Assert.Contains(app.StartThemes, d => d is LightTheme);
+		// The connection page's own title, on a line of its own (the nav bar's button says it too).
+		Assert.Contains("Device connection", app.StartScreen.Split('\n'));
 	}
 
 	[Fact]

@@ -55,10 +55,14 @@ public sealed class TorqueDataTests : IDisposable
 	[Fact]
 	public void DownloadAddsTheMemoryAndShowsItsFigures()
 	{
+		var client = App.Services!.GetRequiredService<ConnectionService>().Client!;
+		var memory = Task.Run(() => client.GetMemoryAsync()).Result;
 		Download();
 
 		var values = ViewModel.Readings.Select(r => r.Value).ToList();
-		Assert.True(values.Count >= 5);
+		// The tester goes on sending peaks, heard before and after the download: the memory is among them.
+		string Joined(IEnumerable<double> list) => $";{string.Join(";", list.Select(v => v.ToString("F2")))};";
+		Assert.Contains(Joined(memory.Select(r => r.Value)), Joined(values));
 		var text = TextScreen.Render(_app.Page);
 		Assert.Contains($"{values.Average():F2} Nm", text);
 		Assert.Contains($"{values.Max():F2} Nm", text);
@@ -100,6 +104,7 @@ public sealed class TorqueDataTests : IDisposable
 	public void AnEmptyLimitEntryIsZero()
 	{
 		TextScreen.Enter(TextScreen.Find(_app.Page, "UpperLimitEntry"), "5");
+		Assert.Equal(5, ViewModel.Limits.UpperLimit);
 		TextScreen.Enter(TextScreen.Find(_app.Page, "UpperLimitEntry"), "");
 
 		Assert.Equal(0, ViewModel.Limits.UpperLimit);
