@@ -1,6 +1,6 @@
 // Stand-in for CommunityToolkit.Maui (not served here): the members the app calls. The status bar
-// and icon tint behaviours only keep their settings (there is no renderer); FileSaver writes into the host's
-// data folder and says where.
+// and icon tint behaviours only keep their settings (there is no renderer); FileSaver writes into
+// the host's data folder and says where.
 using System.Globalization;
 
 [assembly: XmlnsDefinition("http://schemas.microsoft.com/dotnet/2022/maui/toolkit", "CommunityToolkit.Maui.Behaviors")]
