@@ -58,16 +58,12 @@ public partial class TorqueDataPage : ContentPage, IDisposable
 			if (!_init || _tdViewModel.ThemeChanged)
 			{
 				_tdViewModel.ThemeChanged = false;
-				TdViewModelContentAction((int)TorqueDataViewModel.ContentActions.SetUnitLabels);
-				TdViewModelContentAction((int)TorqueDataViewModel.ContentActions.SetTorqueContentView);
-				TdViewModelContentAction((int)TorqueDataViewModel.ContentActions.SetTargetLineColour,
-					_tdViewModel.TorqueLimits.EnableLimits ? [Colors.Black] : [(Color)Application.Current.Resources["LabelText"]]);
+				SetThemeContent();
 			}
 			if (!_init || _tdViewModel.LanguageChanged)
 			{
 				_tdViewModel.LanguageChanged = false;
-				TdViewModelContentAction((int)TorqueDataViewModel.ContentActions.SetChartContentView);
-				TdViewModelContentAction((int)TorqueDataViewModel.ContentActions.SetChartLabels);
+				SetLanguageContent();
 			}
 			TdViewModelContentAction((int)TorqueDataViewModel.ContentActions.SetPageContent);
 			if (!_tdViewModel.IsLandscape) { _tdViewModel.ToggleNavBar(); }
@@ -116,15 +112,27 @@ public partial class TorqueDataPage : ContentPage, IDisposable
 		
 		if (reInit)
 		{
-			TdViewModelContentAction((int)TorqueDataViewModel.ContentActions.SetUnitLabels);
-			TdViewModelContentAction((int)TorqueDataViewModel.ContentActions.SetTorqueContentView);
-			TdViewModelContentAction((int)TorqueDataViewModel.ContentActions.SetTargetLineColour,
-				_tdViewModel.TorqueLimits.EnableLimits ? [Colors.Black] : [(Color)Application.Current.Resources["LabelText"]]);
-			TdViewModelContentAction((int)TorqueDataViewModel.ContentActions.SetChartContentView);
-			TdViewModelContentAction((int)TorqueDataViewModel.ContentActions.SetChartLabels);
+			SetThemeContent();
+			SetLanguageContent();
 			TdViewModelContentAction((int)TorqueDataViewModel.ContentActions.SetPageContent);
 			RefreshDataGrid();
 		}
+	}
+
+	/// <summary>The unit labels and the colours of the shown layout, which follow the theme.</summary>
+	private void SetThemeContent()
+	{
+		TdViewModelContentAction((int)TorqueDataViewModel.ContentActions.SetUnitLabels);
+		TdViewModelContentAction((int)TorqueDataViewModel.ContentActions.SetTorqueContentView);
+		TdViewModelContentAction((int)TorqueDataViewModel.ContentActions.SetTargetLineColour,
+			_tdViewModel.TorqueLimits.EnableLimits ? [Colors.Black] : [(Color)Application.Current.Resources["LabelText"]]);
+	}
+
+	/// <summary>The chart's texts and labels of the shown layout, which follow the language.</summary>
+	private void SetLanguageContent()
+	{
+		TdViewModelContentAction((int)TorqueDataViewModel.ContentActions.SetChartContentView);
+		TdViewModelContentAction((int)TorqueDataViewModel.ContentActions.SetChartLabels);
 	}
 
 	private void RefreshDataGrid()
