@@ -176,10 +176,12 @@ namespace JalmeRio
 
             var DisplayInfo = GetDisplayInfo();
 
-            window.Width = 1110;
-            window.Height = 810;
-            window.MinimumWidth = 1110;
-            window.MinimumHeight = 810;
+            // On a display smaller than 1110 by 840 the size and minimum shrink to the maximum
+            // below, so the limits never contradict each other.
+            window.Width = Math.Min(1110, DisplayInfo.Item1);
+            window.Height = Math.Min(810, DisplayInfo.Item2 - 30);
+            window.MinimumWidth = window.Width;
+            window.MinimumHeight = window.Height;
 
             window.MaximumWidth = DisplayInfo.Item1;
             // The window may be up to 30 units shorter than the display height.

@@ -115,10 +115,10 @@ sealed class FilePreferences(string path) : IPreferences
 	private void Save() => File.WriteAllText(path, JsonSerializer.Serialize(_values));
 }
 
-sealed class HostDisplay : IDeviceDisplay
+public sealed class HostDisplay : IDeviceDisplay
 {
 	public bool KeepScreenOn { get; set; }
-	public DisplayInfo MainDisplayInfo { get; } = new(1920, 1080, 1, DisplayOrientation.Landscape, DisplayRotation.Rotation0);
+	public DisplayInfo MainDisplayInfo { get; set; } = new(1920, 1080, 1, DisplayOrientation.Landscape, DisplayRotation.Rotation0);
 	public event EventHandler<DisplayInfoChangedEventArgs>? MainDisplayInfoChanged { add { } remove { } }
 }
 
@@ -233,6 +233,7 @@ public static class HostPlatform
 	public static SynchronizationContext Context { get; private set; } = null!;
 	public static Window Window { get; private set; } = null!;
 	public static HostLauncher Launcher { get; } = new();
+	public static HostDisplay Display { get; } = new();
 	public static SimulatedBluetoothLe Bluetooth { get; } = new();
 	public static List<string> Alerts => _services.Alerts;
 	private static HostServices _services = null!;
@@ -247,7 +248,7 @@ public static class HostPlatform
 		SynchronizationContext.SetSynchronizationContext(Context);
 
 		SetInternal(typeof(Preferences), "SetDefault", new FilePreferences(Path.Combine(dataFolder, "preferences.json")));
-		SetInternal(typeof(DeviceDisplay), "SetCurrent", new HostDisplay());
+		SetInternal(typeof(DeviceDisplay), "SetCurrent", Display);
 		SetInternal(typeof(DeviceInfo), "SetCurrent", new HostDeviceInfo());
 		SetInternal(typeof(Clipboard), "SetDefault", new HostClipboard());
 		SetInternal(typeof(Microsoft.Maui.ApplicationModel.Launcher), "SetDefault", Launcher);

@@ -50,6 +50,32 @@ public class StartAndAboutTests(AppFixture app)
 	}
 
 	[Fact]
+	public void InPortraitEachPageArrivesWithItsNavBarCollapsed()
+	{
+		app.GoTo("ConnectionButton");
+		var collapsed = new List<bool>();
+		TextScreen.Command(app.Page, "size 600 1000");
+		app.Settle();
+		try
+		{
+			foreach (var (navButton, toggle) in new[] { ("SettingsButton", "ToggleNavBarCommand"), ("AboutButton", "ToggleNavBarCommand"), ("ConnectionButton", "DC_NavToggle") })
+			{
+				app.Tap(navButton);
+				collapsed.Add(!TextScreen.Render(app.Page).Contains(navButton));
+				// Opened again, as a user does to reach the next page.
+				app.Tap(toggle);
+			}
+		}
+		finally
+		{
+			TextScreen.Command(app.Page, "size 1110 810");
+			app.Settle();
+		}
+
+		Assert.Equal([true, true, true], collapsed);
+	}
+
+	[Fact]
 	public void LinkOpensItsAddress()
 	{
 		app.GoTo("AboutButton");
@@ -105,6 +131,27 @@ public class StartAndAboutTests(AppFixture app)
 		Assert.Equal(650d, (double)resources["ContentHeight"]);
 		Assert.Equal(507d, (double)resources["ContentWidth"]);
 		Assert.Equal(1054.5, DisplayInfoModel.DisplayInfo["ChartWidth"]);
+	}
+
+	[Fact]
+	public void WindowOnAScaledFullHdDisplayFitsBetweenItsLimits()
+	{
+		var running = Application.Current;
+		var display = HostPlatform.Display.MainDisplayInfo;
+		// 1920 by 1080 at 175 % is 1097 by 617 units: narrower than 1110 and shorter than 840.
+		HostPlatform.Display.MainDisplayInfo = new(1920, 1080, 1.75, DisplayOrientation.Landscape, DisplayRotation.Rotation0);
+		try
+		{
+			var window = (Window)((IApplication)new App()).CreateWindow(null);
+			Assert.Equal((1097d, 587d), (window.MaximumWidth, window.MaximumHeight));
+			Assert.True(window.MinimumWidth <= window.Width && window.Width <= window.MaximumWidth);
+			Assert.True(window.MinimumHeight <= window.Height && window.Height <= window.MaximumHeight);
+		}
+		finally
+		{
+			Application.Current = running;
+			HostPlatform.Display.MainDisplayInfo = display;
+		}
 	}
 
 	[Fact]
