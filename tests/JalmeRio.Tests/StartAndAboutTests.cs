@@ -173,6 +173,8 @@ public class StartAndAboutTests(AppFixture app)
 	[Fact]
 	public void ToastsShowOneAfterAnotherInTheirOrder()
 	{
+		// On the UI thread, as the pages run their toasts, so that Settle runs them and nothing else does.
+		SynchronizationContext.SetSynchronizationContext(HostPlatform.Context);
 		var toast = new ToastView();
 		var shown = new List<string>();
 		toast.PropertyChanged += (s, e) =>

@@ -89,14 +89,18 @@ public sealed class TorqueDataTests : IDisposable
 	public void LimitsGiveTheCountsAndAreSaved()
 	{
 		Download();
-		var values = ViewModel.Readings.Select(r => r.Value).Order().ToList();
+		// Distinct, as two peaks may be equal: at least one is above the upper limit and one below the lower.
+		var values = ViewModel.Readings.Select(r => r.Value).Distinct().Order().ToList();
 		var (lower, upper) = (values[1], values[^2]);
 
 		TextScreen.Enter(TextScreen.Find(_app.Page, "UpperLimitEntry"), upper.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		TextScreen.Enter(TextScreen.Find(_app.Page, "LowerLimitEntry"), lower.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		_app.Tap("EnableLimitsSwitch");
 
-		Assert.Equal((values.Count - 2, 1, 1), (ViewModel.Stats.Passed, ViewModel.Stats.Over, ViewModel.Stats.Under));
+		// Read again: the tester goes on sending peaks.
+		var readings = ViewModel.Readings.Select(r => r.Value).ToList();
+		Assert.Equal((readings.Count(v => v >= lower && v <= upper), readings.Count(v => v > upper), readings.Count(v => v < lower)),
+			(ViewModel.Stats.Passed, ViewModel.Stats.Over, ViewModel.Stats.Under));
 		Assert.Equal((true, upper, lower), (Preferences.Get("EnableLimits", false), Preferences.Get("UpperLimit", 0.0), Preferences.Get("LowerLimit", 0.0)));
 	}
 
