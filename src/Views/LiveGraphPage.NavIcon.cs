@@ -5,8 +5,6 @@ using Microsoft.Maui.Controls;
 
 namespace JalmeRio.Views;
 
-[WinRT.WinRTRuntimeClassName("Microsoft.UI.Xaml.Data.INotifyPropertyChanged")]
-[WinRT.WinRTExposedType(typeof(WinRT.JalmeRioVtableClasses.JalmeRio_ViewModels_TorqueDataViewModelWinRTTypeDetails))]
 public partial class LiveGraphPage : ContentPage, IDisposable
 {
     private DataTemplate CreateActiveNavIconTemplate()
