@@ -57,8 +57,8 @@ namespace JalmeRio.Views
 
             Dispatcher.DispatchDelayed(TimeSpan.FromMilliseconds(50), async () =>
             {
-                // Tab colours are reapplied only for the DFT model; the first colour array entry
-                // is gray for Bluetooth and the primary colour for USB serial.
+                // Radio button colours are reapplied only for the DFT model; the first colour array
+                // entry is gray for Bluetooth and the primary colour for USB serial.
                 if (!_init || _dcViewModel.ThemeChanged)
                 {
                     _dcViewModel.ThemeChanged = false;
@@ -66,13 +66,13 @@ namespace JalmeRio.Views
                     if (_dcViewModel.BluetoothChecked)
                     {
                         if (_dcViewModel.DeviceConfig?.Model == "DFT")
-                            DcViewModelContentAction(1, [Colors.Gray, (Color)Application.Current!.Resources["PrimaryColor"]]);
+                            DcViewModelContentAction((int)ConnectionViewModel.ContentActions.RadioButtonColors, [Colors.Gray, (Color)Application.Current!.Resources["PrimaryColor"]]);
                     }
 
                     if (_dcViewModel.UsbSerialChecked)
                     {
                         if (_dcViewModel.DeviceConfig?.Model == "DFT")
-                            DcViewModelContentAction(1, [(Color)Application.Current!.Resources["PrimaryColor"], Colors.Gray]);
+                            DcViewModelContentAction((int)ConnectionViewModel.ContentActions.RadioButtonColors, [(Color)Application.Current!.Resources["PrimaryColor"], Colors.Gray]);
                     }
                 }
 
@@ -83,13 +83,13 @@ namespace JalmeRio.Views
                     if (!_dcViewModel.IsLandscape)
                     {
                         _dcViewModel.LanguageChanged = false;
-                        DcViewModelContentAction(7, null);
+                        DcViewModelContentAction((int)ConnectionViewModel.ContentActions.RefreshTexts, null);
                     }
                 }
 
                 if (!_dcViewModel.IsLandscape)
                 {
-                    DcViewModelContentAction(8, null);
+                    DcViewModelContentAction((int)ConnectionViewModel.ContentActions.TabIconColors, null);
                     _dcViewModel.ToggleNavBar();
                 }
 
@@ -161,7 +161,7 @@ namespace JalmeRio.Views
                 if (reInit)
                 {
                     _portraitLayout?.SetTabIconColors(_portraitLayout.GetSelectedTabIndex());
-                    DcViewModelContentAction(7, null);
+                    DcViewModelContentAction((int)ConnectionViewModel.ContentActions.RefreshTexts, null);
                     _dcViewModel.UpdateDeviceContent();
                 }
             }
@@ -191,7 +191,7 @@ namespace JalmeRio.Views
                     UpdateAppMode();
                     break;
 
-                case 2:
+                case ConnectionViewModel.RefreshLayoutAction:
                     SetLayout(true);
                     break;
             }
@@ -199,11 +199,11 @@ namespace JalmeRio.Views
 
         private void ToastNotify(object[]? args)
         {
-            // Arguments are ignored unless they hold, in order, a string message, an int row and
-            // an int duration.
-            if (args != null && args.Length >= 3 && args[0] is string message && args[1] is int row && args[2] is int duration)
+            // Arguments are ignored unless they hold, in order, a string message, an int duration
+            // and an int delay.
+            if (args != null && args.Length >= 3 && args[0] is string message && args[1] is int duration && args[2] is int delay)
             {
-                ConnectToast.EnqueueToast(message, row, duration);
+                ConnectToast.EnqueueToast(message, duration, delay);
             }
         }
 

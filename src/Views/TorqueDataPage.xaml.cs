@@ -179,9 +179,9 @@ public partial class TorqueDataPage : ContentPage, IDisposable
 	{
 		// The toast is shown only when args hold a string message followed by two ints (duration,
 		// delay). Any other shape is ignored silently.
-		if (args != null && args.Length >= 3 && args[0] is string msg && args[1] is int dur && args[2] is int del)
+		if (args != null && args.Length >= 3 && args[0] is string message && args[1] is int duration && args[2] is int delay)
 		{
-			TorqueToast.EnqueueToast(msg, dur, del);
+			TorqueToast.EnqueueToast(message, duration, delay);
 		}
 	}
 
