@@ -163,7 +163,7 @@ public partial class ConnectionPage : ContentPage, IDisposable
     /// service provider.
     /// </summary>
     private static BindingBase Translate(string name)
-        => ((IMarkupExtension<BindingBase>)new TranslateService { Name = name }).ProvideValue(null!);
+        => new TranslateService { Name = name }.ProvideValue(null!);
 
     /// <summary>
     /// Returns default when there is no current application, the key is missing or the value is of

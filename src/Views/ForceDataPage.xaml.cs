@@ -376,9 +376,7 @@ public partial class ForceDataPage : ContentPage, IDisposable
     private static BindingBase Translate(string name)
     {
         // A new instance is created on each call, so every bound property gets its own binding.
-        var translateService = new TranslateService();
-        translateService.Name = name;
-        return ((IMarkupExtension<BindingBase>)translateService).ProvideValue(null!);
+        return new TranslateService { Name = name }.ProvideValue(null!);
     }
 
     private void ExportDataCheckBox_StateChanged(object? sender, StateChangedEventArgs e)

@@ -287,7 +287,7 @@ public partial class TorqueDataPage : ContentPage, IDisposable
     private static BindingBase Translate(string name)
     {
 
-        return ((IMarkupExtension<BindingBase>)new TranslateService { Name = name }).ProvideValue(null!);
+        return new TranslateService { Name = name }.ProvideValue(null!);
 
     }
 

@@ -372,7 +372,7 @@ namespace JalmeRio.ViewControls.ForceControls
         /// </summary>
         private static BindingBase Translate(string name)
         {
-            return ((IMarkupExtension<BindingBase>)new TranslateService { Name = name }).ProvideValue(null);
+            return new TranslateService { Name = name }.ProvideValue(null);
         }
     }
 }

@@ -243,5 +243,5 @@ public partial class LiveStatsControls : ContentView
     private static Style GetStyle(string key) => (Style)Application.Current!.Resources[key];
 
     private static BindingBase Translate(string name) =>
-        ((IMarkupExtension<BindingBase>)new TranslateService { Name = name }).ProvideValue(null!);
+        new TranslateService { Name = name }.ProvideValue(null!);
 }

@@ -55,7 +55,7 @@ namespace JalmeRio.ViewControls.TorqueControls
 			}
 
 			static BindingBase Translate(string name) =>
-				((Microsoft.Maui.Controls.Xaml.IMarkupExtension<BindingBase>)new TranslateService { Name = name }).ProvideValue(null!);
+				new TranslateService { Name = name }.ProvideValue(null!);
 
 			var scrollView = new ScrollView();
 			scrollView.SetValue(VisualElement.StyleProperty, StaticResource("scrollViews"));
