@@ -10,6 +10,5 @@ public enum NavigationTargets
 	TorqueDataPage,
 	LiveGraphPage,
 	SettingsPage,
-	AboutPage,
-	About = AboutPage
+	AboutPage
 }

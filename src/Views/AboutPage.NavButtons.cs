@@ -19,7 +19,7 @@ public partial class AboutPage : ContentPage, IDisposable
         SetupCommandsForMenuButton (LiveGraphButton, NavigationTargets.LiveGraphPage);
         SetupCommandsForMenuButton (SettingsButton, NavigationTargets.SettingsPage);
         // The About button has no command in the XAML; only this call gives it one.
-        SetupCommandsForMenuButton (AboutButton, NavigationTargets.About);
+        SetupCommandsForMenuButton (AboutButton, NavigationTargets.AboutPage);
     }
 
     // Since command bindings don't work inside SF button template, adding them here manually.
