@@ -50,6 +50,8 @@ public sealed class LiveGraphTests : IDisposable
 	[Fact]
 	public void MaxAndRateAreOverTheStreamedReadings()
 	{
+		// A second more, so that the wait for the first reading weighs less in the rate.
+		_app.Settle(1000);
 		Assert.Equal(_live.LiveReadings.Max(r => r.Value), _live.Max!.Value);
 		Assert.Equal(_live.LiveReadings.Count / _live.ElapsedTime.TotalSeconds, _live.DataRate, 1);
 		Assert.InRange(_live.DataRate, 5, 15);
